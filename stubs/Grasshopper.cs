@@ -19,19 +19,13 @@ namespace Grasshopper.Kernel
 
     public class GH_Param
     {
-        public GH_Param(string name, string nickname, string description, GH_ParamAccess access, object defaultValue)
+        public GH_Param(string nickname, object defaultValue)
         {
-            Name = name;
             NickName = nickname;
-            Description = description;
-            Access = access;
             DefaultValue = defaultValue;
         }
 
-        public string Name { get; }
         public string NickName { get; }
-        public string Description { get; }
-        public GH_ParamAccess Access { get; }
         public object DefaultValue { get; }
     }
 
@@ -46,7 +40,7 @@ namespace Grasshopper.Kernel
 
         public void AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access, double defaultValue)
         {
-            parameters.Add(new GH_Param(name, nickname, description, access, defaultValue));
+            parameters.Add(new GH_Param(nickname, defaultValue));
         }
     }
 
@@ -61,7 +55,7 @@ namespace Grasshopper.Kernel
 
         public void AddNumberParameter(string name, string nickname, string description, GH_ParamAccess access)
         {
-            parameters.Add(new GH_Param(name, nickname, description, access, null));
+            parameters.Add(new GH_Param(nickname, null));
         }
     }
 
@@ -78,9 +72,7 @@ namespace Grasshopper.Kernel
 
         protected GH_Component(string name, string nickname, string description, string category, string subCategory)
         {
-            Name = name;
             NickName = nickname;
-            Description = description;
             Category = category;
             SubCategory = subCategory;
             RegisterInputParams(new GH_InputParamManager(Inputs));
@@ -88,9 +80,7 @@ namespace Grasshopper.Kernel
             outputData = new object[Outputs.Count];
         }
 
-        public string Name { get; }
         public string NickName { get; }
-        public string Description { get; }
         public string Category { get; }
         public string SubCategory { get; }
         public List<GH_Param> Inputs { get; } = new List<GH_Param>();
