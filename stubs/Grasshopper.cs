@@ -77,7 +77,7 @@ namespace Grasshopper.Kernel
             SubCategory = subCategory;
             RegisterInputParams(new GH_InputParamManager(Inputs));
             RegisterOutputParams(new GH_OutputParamManager(Outputs));
-            outputData = new object[Outputs.Count];
+            ExpireSolution(false);
         }
 
         public string NickName { get; }
