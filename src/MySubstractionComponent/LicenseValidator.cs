@@ -1,8 +1,6 @@
 using Rhino;
 using System;
 using System.IO;
-using System.Security.Cryptography;
-using Grasshopper.Kernel;
 
 namespace MySubstractionComponent
 {

@@ -3,7 +3,6 @@ using System;
 using System.Drawing;
 using System.IO;
 using Microsoft.Win32;
-using System.Security;
 
 namespace MySubstractionComponent
 {
